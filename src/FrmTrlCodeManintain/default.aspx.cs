@@ -12,7 +12,6 @@ using System.Web.UI.HtmlControls;
 using UI.TrlCodeMaintain.Web.DTOs;
 using ShareFunc;
 using ToolsFun;
-using UI.TrlCodeMaintain.Web.BLL;
 using System.Transactions;
 using ShareTable.DAO;
 using ShareTable.Models.DBContext;
