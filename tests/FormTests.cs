@@ -33,10 +33,10 @@ namespace TrlCodeMaintain.Tests
             return row == null ? 0 : int.Parse(row[0].Split('_').Last());
         }
 
-        private static int Add(Site site, string code)
+        private static int Add(Site site, string code, string depCode = "20")
         {
             site.Form("add");
-            site.Post(SaveFields(code));
+            site.Post(SaveFields(code, "ddlbgtDepCode", depCode));
             Assert.Contains("資料更新成功", site.Page);
             return Listed(site, code);
         }
@@ -98,6 +98,20 @@ namespace TrlCodeMaintain.Tests
             site.Form("view", "T902", bgtNo);
             Assert.Equal(new[] { "改過的計畫", "029201", "3", "8000", "40", "B0101_1" },
                 new[] { "txtplnTrlPlanName", "ddlplnTrlKind", "chkcodTrlKind", "txtbgtMoney", "ddlbgtDepCode", "ddlPlanCode" }.Select(site.Field));
+        }
+
+        [Fact]
+        public void AddAndEditSaveForADepartmentWithALeadingZeroOrLettersOrNoBizCode()
+        {
+            var site = new Site();
+            int bgtNo = Add(site, "T904", "050");
+            site.Form("edit", "T904", bgtNo);
+            site.Post(SaveFields(null, "txtplnTrlPlanCode", null, "ddlbgtDepCode", "A1"));
+            Assert.Contains("資料更新成功", site.Page);
+            bgtNo = Add(site, "T905", "A1");
+            site.Form("edit", "T905", bgtNo);
+            site.Post(SaveFields(null, "txtplnTrlPlanCode", null, "ddlbgtDepCode", "050"));
+            Assert.Contains("資料更新成功", site.Page);
         }
 
         [Fact]

@@ -53,6 +53,7 @@ namespace TrlCodeMaintain.Tests
         public void TheSelectLinkMarksItsRowWhoseTitleCarriesTheKeys()
         {
             var site = new Site();
+            Assert.Equal(Site.List + "&selectedIndex=2", site.Rows()[2][1]);
             site.Get(site.Rows()[2][1]);
             Assert.Equal(new[] { "選", "選", "V", "選" }, site.Rows().Take(4).Select(r => r[2]));
             Assert.Equal("115_T003_115_3", site.Rows()[2][0]);

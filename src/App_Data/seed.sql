@@ -1,7 +1,8 @@
 -- A small data set for the working year 115: two pages of plan codes at PageSize 10.
 INSERT INTO codTrlKind VALUES ('1', '考察'), ('2', '開會'), ('3', '研習訓練');
-INSERT INTO codDepartName VALUES ('10', '秘書室'), ('20', '人事室'), ('30', '會計室'), ('40', '資訊室');
-INSERT INTO codDepartBizCode VALUES (115, '10', 'B10'), (115, '20', 'B20'), (115, '30', 'B30'), (115, '40', 'B40');
+-- Department 050 has no biz code for the year.
+INSERT INTO codDepartName VALUES ('10', '秘書室'), ('20', '人事室'), ('30', '會計室'), ('40', '資訊室'), ('050', '政風室'), ('A1', '法制室');
+INSERT INTO codDepartBizCode VALUES (115, '10', 'B10'), (115, '20', 'B20'), (115, '30', 'B30'), (115, '40', 'B40'), (115, 'A1', 'BA1');
 INSERT INTO codPlanCode VALUES
     (115, 'A', '0', '行政管理', 1, 1), (115, 'A01', '1', '一般行政', 2, 99), (115, 'A02', '1', '人員培訓', 2, 99),
     (115, 'B', '0', '科技發展', 1, 1), (115, 'B01', '1', '研究計畫', 2, 2), (115, 'B0101', '1', '國際合作研究', 3, 99);

@@ -458,17 +458,16 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                             entities.bgtMarkUserNo = UserName;
                             entities.bgtDepCode = ControlValues["bgtDepCode"] ?? "";
                             // The business code is looked up by department from the year's table.
-                            // When the table is empty, or the value found is empty, bgtBizCode is
-                            // left unset.
+                            // When the table is empty, the department is not in it, or the value
+                            // found is empty, bgtBizCode is left unset.
                             DataTable bizdata = tmpTrlCodeMaintainDAT.getData_bgtBizCode(DefYear);
                             if (bizdata.Rows.Count > 0)
                             {
-                                string rowfilter = "dptCode=@dptCode";
-                                // The department code is put into the filter text as it is, with
-                                // no quotes.
-                                rowfilter = rowfilter.Replace("@dptCode", entities.bgtDepCode);
+                                string rowfilter = "dptCode='@dptCode'";
+                                // The department code is put into the filter text as a quoted string.
+                                rowfilter = rowfilter.Replace("@dptCode", entities.bgtDepCode.Replace("'", "''"));
                                 DataRow[] bizdataRow = bizdata.Select(rowfilter);
-                                object objbizCode = bizdataRow[0]["dpzBizCode"];
+                                object objbizCode = bizdataRow.Length > 0 ? bizdataRow[0]["dpzBizCode"] : null;
                                 if ((objbizCode ?? "").ToString().Length > 0)
                                     entities.bgtBizCode = objbizCode.ToString();
                             }
@@ -529,10 +528,10 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                             DataTable bizdata = tmpTrlCodeMaintainDAT.getData_bgtBizCode(DefYear);
                             if (bizdata.Rows.Count > 0)
                             {
-                                string rowfilter = "dptCode=@dptCode";
-                                rowfilter = rowfilter.Replace("@dptCode", entities.bgtDepCode);
+                                string rowfilter = "dptCode='@dptCode'";
+                                rowfilter = rowfilter.Replace("@dptCode", entities.bgtDepCode.Replace("'", "''"));
                                 DataRow[] bizdataRow = bizdata.Select(rowfilter);
-                                object objbizCode = bizdataRow[0]["dpzBizCode"];
+                                object objbizCode = bizdataRow.Length > 0 ? bizdataRow[0]["dpzBizCode"] : null;
                                 if ((objbizCode ?? "").ToString().Length > 0)
                                     entities.bgtBizCode = objbizCode.ToString();
                             }

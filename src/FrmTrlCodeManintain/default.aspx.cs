@@ -192,8 +192,8 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                 }
 
                 #region 更新 hlkSelect 的 NavigateUrl
-                // The raw URL is decoded so the regex sees plain "selectedIndex=" text; the result
-                // is HTML-encoded again before use.
+                // The raw URL is decoded so the regex sees plain "selectedIndex=" text.
+                // The HyperLink encodes the result once when it renders.
                 string selectURL = this.Server.HtmlDecode(this.Server.UrlDecode(this.Request.RawUrl));
 
                 string newURL = "";
@@ -224,7 +224,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                             newURL = new Regex(@"pageIndex=[^&]*").Replace(newURL, "pageIndex=0");
                     }
 
-                    hlkSelect.NavigateUrl = this.Server.HtmlEncode(newURL);
+                    hlkSelect.NavigateUrl = newURL;
 
                 }
                 // Marks the row whose index matches the selected index from the URL; the index is
