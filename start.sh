@@ -31,7 +31,7 @@ nohup fastcgi-mono-server4 /applications=/:"$top/src" /socket=tcp:127.0.0.1:9190
 nohup nginx -p "$top/" -c conf/nginx.conf >.run/nginx.log 2>&1 &
 
 for i in $(seq 1 60); do
-    curl -s -o /dev/null http://127.0.0.1:8090/SignIn.axd && break
+    curl -sf -o /dev/null http://127.0.0.1:8090/SignIn.axd && break
     sleep 1
 done
 echo "Serving http://127.0.0.1:8090/SignIn.axd?UserSysNo=1&UserName=admin&UnitNo=10&Year=115&MenuID=TRL01"
