@@ -19,7 +19,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
         /// One DAT instance serves the page's reads, the duplicate and usage checks, the next
         /// budget number and the budget check.
         /// </summary>
-        private TrlCodeMaintain01 tmpTrlCodeMaintainDAT = new TrlCodeMaintain01();
+        private TrlCodeMaintain01 TrlCodeMaintainDAT = new TrlCodeMaintain01();
         #region 屬性
         /// <summary>
         /// The key of the record being shown or edited. It lives in ViewState so it survives
@@ -61,12 +61,12 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
         protected void Page_Load(object sender, EventArgs e)
         {
             string menuID = Request.QueryString["MenuID"];
-            Int16 supervisor_yn = DBConver.ToShort(Session["default_UserSysNo"]);
+            Int16 userNo = DBConver.ToShort(Session["default_UserSysNo"]);
 
             using (ShareTable.DAO.sysMenuBaseDAO daoBase = new ShareTable.DAO.sysMenuBaseDAO())
             {
                 //登入會員的群組權限
-                this.Mod = daoBase.checkMenu(menuID, supervisor_yn);
+                this.Mod = daoBase.checkMenu(menuID, userNo);
             }
             // An empty Mod means the user's group has no right to this menu. Response.End stops
             // the page here, so nothing below runs.
@@ -129,7 +129,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
         {
             if (this.FormStatus != PageFormStatus.add)
             {
-                DataTable tb = tmpTrlCodeMaintainDAT.getData_codTrlPlanCodeByKey((int)Keys.AcodCodeVer, Keys.AplnTrlPlanCode, Keys.BbgtYear, Keys.BbgtNo);
+                DataTable tb = TrlCodeMaintainDAT.getData_codTrlPlanCodeByKey((int)Keys.AcodCodeVer, Keys.AplnTrlPlanCode, Keys.BbgtYear, Keys.BbgtNo);
                 PlanCodeBudgetDTO_M = shareFunction01.DataToEntity.ToList<PlanCodeBudgetDTO_M>(tb).ToList().FirstOrDefault();
             }
             FormView1.DataSource = new List<PlanCodeBudgetDTO_M> { PlanCodeBudgetDTO_M };
@@ -402,8 +402,8 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
 
                         // The duplicate check is by default year and plan code. A hit returns
                         // before anything is written.
-                        int ii = tmpTrlCodeMaintainDAT.chk_have_codTrlPlanCodeData(DefYear, (ControlValues["plnTrlPlanCode"].ToString()));
-                        if (ii > 0)
+                        int sameCodeCount = TrlCodeMaintainDAT.chk_have_codTrlPlanCodeData(DefYear, (ControlValues["plnTrlPlanCode"].ToString()));
+                        if (sameCodeCount > 0)
                         {
                             MyLibrary.JavaScriptExt.Alert("該代碼已建立，請檢查");
                             return;
@@ -443,7 +443,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                             entities.bgtYear = (short)DefYear;
                             // The new budget number comes from the current maximum for the year.
                             // It is read inside the same transaction as the insert.
-                            entities.bgtNo = tmpTrlCodeMaintainDAT.get_MaxbgtNo(DefYear);
+                            entities.bgtNo = TrlCodeMaintainDAT.get_MaxbgtNo(DefYear);
                             entities.bgtTrlPlanCode = ControlValues["plnTrlPlanCode"].ToString();
                             entities.bgtKind = "3"; //預算類別
                             entities.bgtSourceCode = "10";  //預算來源
@@ -460,7 +460,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                             // The business code is looked up by department from the year's table.
                             // When the table is empty, the department is not in it, or the value
                             // found is empty, bgtBizCode is left unset.
-                            DataTable bizdata = tmpTrlCodeMaintainDAT.getData_bgtBizCode(DefYear);
+                            DataTable bizdata = TrlCodeMaintainDAT.getData_bgtBizCode(DefYear);
                             if (bizdata.Rows.Count > 0)
                             {
                                 string rowfilter = "dptCode='@dptCode'";
@@ -525,7 +525,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                             if ((entities.bgtMarkUnitNo ?? "").Equals("")) entities.bgtMarkUnitNo = UnitNo;
                             if ((entities.bgtMarkUserNo ?? "").Equals("")) entities.bgtMarkUserNo = UserName;
                             entities.bgtDepCode = ControlValues["bgtDepCode"] ?? "";
-                            DataTable bizdata = tmpTrlCodeMaintainDAT.getData_bgtBizCode(DefYear);
+                            DataTable bizdata = TrlCodeMaintainDAT.getData_bgtBizCode(DefYear);
                             if (bizdata.Rows.Count > 0)
                             {
                                 string rowfilter = "dptCode='@dptCode'";
@@ -545,7 +545,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                     // and both writes roll back.
                     if (FormStatus == PageFormStatus.edit)
                     {
-                        alertMessage += tmpTrlCodeMaintainDAT.Get_fn_GetTrlPlanAppOverCheckBudget(bgtYear,
+                        alertMessage += TrlCodeMaintainDAT.Get_fn_GetTrlPlanAppOverCheckBudget(bgtYear,
                                                                                      OldplnTrlPlanCode,
                                                                                      0,
                                                                                      0);
@@ -608,8 +608,8 @@ setTimeout(function(){
             // check.
             int bgtYear = DefYear;
             String OldplnTrlPlanCode = "";
-            int ii = tmpTrlCodeMaintainDAT.chk_have_actPlanApprovalData((int)PlanCodeBudgetDTO_M.AcodCodeVer, PlanCodeBudgetDTO_M.AplnTrlPlanCode);
-            if (ii > 0)
+            int approvalCount = TrlCodeMaintainDAT.chk_have_actPlanApprovalData((int)PlanCodeBudgetDTO_M.AcodCodeVer, PlanCodeBudgetDTO_M.AplnTrlPlanCode);
+            if (approvalCount > 0)
             {
                 MyLibrary.JavaScriptExt.Alert("出國會議基本資料維護已有一筆使用該筆計劃案，禁止刪除");
                 return;
@@ -642,7 +642,7 @@ setTimeout(function(){
                         dao.Dispose();
                     }
 
-                    alertMessage += tmpTrlCodeMaintainDAT.Get_fn_GetTrlPlanAppOverCheckBudget(bgtYear,
+                    alertMessage += TrlCodeMaintainDAT.Get_fn_GetTrlPlanAppOverCheckBudget(bgtYear,
                                                                                  OldplnTrlPlanCode,
                                                                                  0,
                                                                                  0);
