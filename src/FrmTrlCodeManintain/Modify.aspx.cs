@@ -212,7 +212,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                     // Kind codes are stored as a comma-separated string, for example "1,3". Each
                     // part selects the matching item.
                     String[] codTrlKindCode = this.PlanCodeBudgetDTO_M.AcodTrlKindCode.Split(',');
-                    this.BindcheckboxlistValue("chkcodTrlKind", "codTrlKindName", "codTrlKindCode", codTrlKindCode);
+                    this.BindRadioButtonListValue("chkcodTrlKind", "codTrlKindName", "codTrlKindCode", codTrlKindCode);
                     //繫結紀錄資料
                     FormView1.SetControlValue("ddlplnTrlKind", this.PlanCodeBudgetDTO_M.AplnTrlKind);
                     FormView1.SetControlValue("ddlbgtDepCode", this.PlanCodeBudgetDTO_M.BbgtDepCode);
@@ -244,7 +244,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
             using (var dao = new ShareTable.DAO.codTrlKindDAO())
             {
                 List<codTrlKind> list = dao.getList();
-                this.SetcheckboxlistValue("chkcodTrlKind", "codTrlKindName", "codTrlKindCode", list);
+                this.SetRadioButtonListValue("chkcodTrlKind", "codTrlKindName", "codTrlKindCode", list);
             }
             using (var dao = new ShareTable.DAO.codDepartNameDAO())
             {
@@ -279,16 +279,16 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
 
         }
         /// <summary>
-        /// 指定CheckBoxList內的連動資料
+        /// 指定RadioButtonList內的連動資料
         /// </summary>
-        /// <param name="objName">CheckboxList Name</param>
+        /// <param name="objName">RadioButtonList Name</param>
         /// <param name="text">所要顯示項目</param>
         /// <param name="value">所要填入值</param>
         /// <param name="dataSource">資料來源</param>
-        public void SetcheckboxlistValue(string objName, string text, string value, IEnumerable<object> dataSource)
+        public void SetRadioButtonListValue(string objName, string text, string value, IEnumerable<object> dataSource)
         {
-            // Despite the name, the control is a RadioButtonList, so only one kind can be chosen.
-            // It is looked for inside the FormView first, then in the whole form.
+            // The control is a RadioButtonList, so only one kind can be chosen. It is looked for
+            // inside the FormView first, then in the whole form.
             RadioButtonList obj = FormView1.FindControl(objName) as RadioButtonList;
             if (obj == null) obj = form1.FindControl(objName) as RadioButtonList;
             if (obj != null)
@@ -323,11 +323,11 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
         /// <summary>
         /// 在DB有抓到資料的設置為勾選
         /// </summary>
-        /// <param name="objName">CheckboxList名稱</param>
+        /// <param name="objName">RadioButtonList名稱</param>
         /// <param name="text">text欄位名稱</param>
         /// <param name="value">value欄位名稱</param>
         /// <param name="dataSource">資料來源</param>
-        public void BindcheckboxlistValue(string objName, string text, string value, System.Collections.Generic.IEnumerable<object> dataSource)
+        public void BindRadioButtonListValue(string objName, string text, string value, System.Collections.Generic.IEnumerable<object> dataSource)
         {
             // Marks each item whose value is in dataSource. Values not in the list are ignored.
             RadioButtonList obj = FormView1.FindControl(objName) as RadioButtonList;
