@@ -129,7 +129,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
         {
             if (this.FormStatus != PageFormStatus.add)
             {
-                DataTable tb = TrlCodeMaintainDAT.getData_codTrlPlanCodeByKey((int)Keys.AcodCodeVer, Keys.AplnTrlPlanCode, Keys.BbgtYear, Keys.BbgtNo);
+                DataTable tb = TrlCodeMaintainDAT.getData_codTrlPlanCodeByKey(Keys.AcodCodeVer, Keys.AplnTrlPlanCode, Keys.BbgtYear, Keys.BbgtNo);
                 PlanCodeBudgetDTO_M = shareFunction01.DataToEntity.ToList<PlanCodeBudgetDTO_M>(tb).ToList().FirstOrDefault();
             }
             FormView1.DataSource = new List<PlanCodeBudgetDTO_M> { PlanCodeBudgetDTO_M };
@@ -256,7 +256,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
             {
                 DropDownList ddlPlanCode = FormView1.FindControl("ddlPlanCode") as DropDownList;
                 // A code version of 0 means a new record, so the default year's plan list is used.
-                List<ShareTable.DAO.codPlanCodeDAO.codPlanCodeView> list = dao.getList((PlanCodeBudgetDTO_M.AcodCodeVer == 0 ? (short)DefYear : (short)PlanCodeBudgetDTO_M.AcodCodeVer));
+                List<ShareTable.DAO.codPlanCodeDAO.codPlanCodeView> list = dao.getList(PlanCodeBudgetDTO_M.AcodCodeVer == 0 ? DefYear : PlanCodeBudgetDTO_M.AcodCodeVer);
                 foreach (ShareTable.DAO.codPlanCodeDAO.codPlanCodeView _codPlanCode in list)
                 {
                     string html = " ";
@@ -336,7 +336,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
             {
                 foreach (ListItem item in obj.Items)
                 {
-                    if (dataSource.Contains(item.Value.ToString())) item.Selected = true;
+                    if (dataSource.Contains(item.Value)) item.Selected = true;
                 }
             }
         }
@@ -365,7 +365,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
             // The trailing comma is later removed with Remove, so the stored value is the single
             // selected code. For example, "3," becomes "3".
             codTrlKindCode = chkcodTrlKind.SelectedValue + ",";
-            if (!ShareFunc.DataFunc.CheckValue((ControlValues["plnTrlPlanCode"].ToString()), "出國計畫代碼", "required", ""))
+            if (!ShareFunc.DataFunc.CheckValue(ControlValues["plnTrlPlanCode"], "出國計畫代碼", "required", ""))
             {
                 return;
             }
@@ -378,7 +378,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                 return;
             }
 
-            if (ControlValues["PlanCode"].ToString().Equals("0"))
+            if (ControlValues["PlanCode"].Equals("0"))
             {
                 MyLibrary.JavaScriptExt.Alert("請選擇分項計畫!!");
                 return;
@@ -402,7 +402,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
 
                         // The duplicate check is by default year and plan code. A hit returns
                         // before anything is written.
-                        int sameCodeCount = TrlCodeMaintainDAT.chk_have_codTrlPlanCodeData(DefYear, (ControlValues["plnTrlPlanCode"].ToString()));
+                        int sameCodeCount = TrlCodeMaintainDAT.chk_have_codTrlPlanCodeData(DefYear, ControlValues["plnTrlPlanCode"]);
                         if (sameCodeCount > 0)
                         {
                             MyLibrary.JavaScriptExt.Alert("該代碼已建立，請檢查");
@@ -413,9 +413,9 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                         {
                             codTrlPlanCode entities = new codTrlPlanCode();
                             entities.codCodeVer = DefYear;
-                            entities.plnTrlPlanCode = ControlValues["plnTrlPlanCode"].ToString();
-                            entities.plnTrlPlanName = ControlValues["plnTrlPlanName"].ToString();
-                            entities.plnTrlKind = ControlValues["plnTrlKind"].ToString();
+                            entities.plnTrlPlanCode = ControlValues["plnTrlPlanCode"];
+                            entities.plnTrlPlanName = ControlValues["plnTrlPlanName"];
+                            entities.plnTrlKind = ControlValues["plnTrlKind"];
                             entities.codPrjNo = ControlValues["codPrjNo"];
                             // A new code is always created at level 1 with plnLevelEnd 99, under
                             // the default year's code version.
@@ -424,12 +424,12 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                             entities.plnLevelEnd = 99;
                             // The list value has the form "planCode_aliasNo". Index 0 is the plan
                             // code and index 1 is the alias.
-                            String[] PlanCode = ControlValues["PlanCode"].ToString().Split('_');
+                            String[] PlanCode = ControlValues["PlanCode"].Split('_');
                             entities.plnPlanCode = PlanCode[0];
                             entities.plnAliasNo = PlanCode[1];
                             entities.plnModifyDate = DBConver.ToDate(ControlValues["plnModifyDate"]);
-                            entities.plnModifyPrjNo = ControlValues["plnModifyPrjNo"].ToString();
-                            entities.bgtDepCode = ControlValues["bgtDepCode"].ToString();
+                            entities.plnModifyPrjNo = ControlValues["plnModifyPrjNo"];
+                            entities.bgtDepCode = ControlValues["bgtDepCode"];
                             dao.Add(entities);
                             dao.Save();
                             dao.Dispose();
@@ -440,15 +440,15 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
 
                             bgtTrlBudget entities = new bgtTrlBudget();
                             entities.bgtMoney = DBConver.ToInt(ControlValues["bgtMoney"]);
-                            entities.bgtYear = (short)DefYear;
+                            entities.bgtYear = DefYear;
                             // The new budget number comes from the current maximum for the year.
                             // It is read inside the same transaction as the insert.
                             entities.bgtNo = TrlCodeMaintainDAT.get_MaxbgtNo(DefYear);
-                            entities.bgtTrlPlanCode = ControlValues["plnTrlPlanCode"].ToString();
+                            entities.bgtTrlPlanCode = ControlValues["plnTrlPlanCode"];
                             entities.bgtKind = "3"; //預算類別
                             entities.bgtSourceCode = "10";  //預算來源
                             entities.bgtInputKind = "出國計畫案登打介面";
-                            entities.bgtOutlayYear = (short)DefYear;
+                            entities.bgtOutlayYear = DefYear;
                             entities.PassFlag = "1";
                             entities.PassDTime = DateTime.Now;
                             entities.PassUser = UserName;
@@ -487,23 +487,23 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                             // Loaded by the code version and plan code held in ViewState. The old
                             // plan code and the record's own version are kept for the budget check
                             // further down.
-                            codTrlPlanCode entities = dao.getData((short)PlanCodeBudgetDTO_M.AcodCodeVer, (PlanCodeBudgetDTO_M.AplnTrlPlanCode));
+                            codTrlPlanCode entities = dao.getData(PlanCodeBudgetDTO_M.AcodCodeVer, PlanCodeBudgetDTO_M.AplnTrlPlanCode);
                             OldplnTrlPlanCode = entities.plnTrlPlanCode;
                             bgtYear = entities.codCodeVer;
-                            entities.plnTrlPlanName = ControlValues["plnTrlPlanName"].ToString();
-                            entities.plnTrlKind = ControlValues["plnTrlKind"].ToString();
-                            entities.codPrjNo = ControlValues["codPrjNo"].ToString();
+                            entities.plnTrlPlanName = ControlValues["plnTrlPlanName"];
+                            entities.plnTrlKind = ControlValues["plnTrlKind"];
+                            entities.codPrjNo = ControlValues["codPrjNo"];
                             entities.codTrlKindCode = codTrlKindCode.Remove(codTrlKindCode.LastIndexOf(","),1);
                             // Level and level end are taken from the form in edit, while a new
                             // record always gets 1 and 99.
                             entities.plnLevel = DBConver.ToInt(ControlValues["plnLevel"]);
                             entities.plnLevelEnd = DBConver.ToInt(ControlValues["plnLevelEnd"]);
-                            String[] PlanCode = ControlValues["PlanCode"].ToString().Split('_');
+                            String[] PlanCode = ControlValues["PlanCode"].Split('_');
                             entities.plnPlanCode = PlanCode[0];
                             entities.plnAliasNo = PlanCode[1];
                             entities.plnModifyDate = DBConver.ToDate(ControlValues["plnModifyDate"]);
-                            entities.plnModifyPrjNo = ControlValues["plnModifyPrjNo"].ToString();
-                            entities.bgtDepCode = ControlValues["bgtDepCode"].ToString();
+                            entities.plnModifyPrjNo = ControlValues["plnModifyPrjNo"];
+                            entities.bgtDepCode = ControlValues["bgtDepCode"];
                             dao.Save();
                             dao.Dispose();
                         }
@@ -566,8 +566,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                         // The 50 ms timeout lets the alert show before the parent page reloads
                         // with &WIN=0 and the dialog window is closed.
                         transaction.Complete();
-                        string script = "";
-                        script = @"
+                        string script = @"
 setTimeout(function(){
     alert('資料更新成功！');
     parent.location.href = parent.location.href+'&WIN=0';
@@ -608,7 +607,7 @@ setTimeout(function(){
             // check.
             int bgtYear = DefYear;
             String OldplnTrlPlanCode = "";
-            int approvalCount = TrlCodeMaintainDAT.chk_have_actPlanApprovalData((int)PlanCodeBudgetDTO_M.AcodCodeVer, PlanCodeBudgetDTO_M.AplnTrlPlanCode);
+            int approvalCount = TrlCodeMaintainDAT.chk_have_actPlanApprovalData(PlanCodeBudgetDTO_M.AcodCodeVer, PlanCodeBudgetDTO_M.AplnTrlPlanCode);
             if (approvalCount > 0)
             {
                 MyLibrary.JavaScriptExt.Alert("出國會議基本資料維護已有一筆使用該筆計劃案，禁止刪除");
@@ -627,7 +626,7 @@ setTimeout(function(){
                     {
                         // The plan code row is deleted first, then its budget row. Both sit in one
                         // scope and are undone together if the budget check returns a message.
-                        codTrlPlanCode entities = dao.getData((short)PlanCodeBudgetDTO_M.AcodCodeVer, (PlanCodeBudgetDTO_M.AplnTrlPlanCode));
+                        codTrlPlanCode entities = dao.getData(PlanCodeBudgetDTO_M.AcodCodeVer, PlanCodeBudgetDTO_M.AplnTrlPlanCode);
                         OldplnTrlPlanCode = entities.plnTrlPlanCode;
                         dao.Del(entities);
                         dao.Save();
@@ -659,8 +658,7 @@ setTimeout(function(){
                     if (blnForUpdateCheck == true)
                     {
                         transaction.Complete();
-                        string script = "";
-                        script = @"
+                        string script = @"
 setTimeout(function(){
     alert('資料更新成功！');
     parent.location.href = parent.location.href+'&WIN=0';

@@ -131,7 +131,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
 
             //查詢
             DataFunc.SetSearchValue(this.SearchValue, this.pnlSearch, DefYear.ToString());
-            var planCodeTable = TrlCodeMaintainDAT.getData_codTrlPlanCode(Convert.ToInt32(DefYear));
+            var planCodeTable = TrlCodeMaintainDAT.getData_codTrlPlanCode(DefYear);
             _tmpView = DBFunc.ToIList<PlanCodeBudgetDTO>(planCodeTable).ToList();
 
             // Code and name filters are substring matches and are skipped when blank; the kind
@@ -177,7 +177,6 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
 
         protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            GridView gv = (GridView)sender;
             GridViewRow gvr = e.Row;
             PlanCodeBudgetDTO dataItem = gvr.DataItem as PlanCodeBudgetDTO;
 
@@ -239,7 +238,7 @@ namespace UI.TrlCodeMaintain.Web.FrmTrlCodeManintain
                 // Tooltip built from version, code, budget year and number of the bound row.
                 string title = dataItem.AcodCodeVer + "_" + dataItem.AplnTrlPlanCode + "_" +
                             dataItem.BbgtYear + "_" + dataItem.BbgtNo;
-                WebControlExt.SetControlToolTip(gvr, title.ToString());
+                WebControlExt.SetControlToolTip(gvr, title);
                 #endregion
             }
         }
